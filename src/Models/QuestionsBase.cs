@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+using System.IO;
+using BeARich.Views;
+using Microsoft.Maui.Storage;
+
+namespace BeARich.Models
+{
+	public class QuestionsBase
+	{
+		public List<Question> Questions { get; set; }
+		/// <summary>
+		/// LoadQuestions is async void and isn't awaited, so Questions may still be empty when the
+		/// constructor returns.
+		/// </summary>
+		public QuestionsBase(GameMode mode) 
+		{ 
+			Questions = new List<Question>();
+			LoadQuestions(mode); 
+		}
+
+		private async void LoadQuestions(GameMode mode)
+		{
+			string a = "easy.txt";
+
+			switch (mode)
+			{
+				case GameMode.Easy:
+					a = "easy.txt";
+					break;
+				case GameMode.Medium:
+					a = "medium.txt";
+					break;
+				case GameMode.Hard:
+					a = "hard.txt";
+					break;
+			}
+
+			using var str = await FileSystem.OpenAppPackageFileAsync(a);
+
+			using var reader = new StreamReader(str);
+			var lst = JsonConvert.DeserializeObject<List<Question>>(reader.ReadToEnd());
+			// Questions with any option of 23 or more characters are dropped.
+			Questions = lst.Where(q => q.OptionA.Length < 23 && q.OptionB.Length < 23 && q.OptionC.Length < 23 && q.OptionD.Length < 23).ToList();
+		}
+
+		public Question GetQuestion(List<Question> answered)
+		{
+			Random rnd = new Random();
+			var index = rnd.Next(0, Questions.Count);
+			
+			// Draws again until the question isn't already answered; this never ends if every
+			// question has been used.
+			if (answered != null && answered.Count > 0) 
+			{ 
+				Question res;
+				do
+				{
+					index = rnd.Next(0, Questions.Count);
+					res = Questions[index];
+				} while (answered.IndexOf(res) >= 0);
+
+				return res;
+			}
+			else
+			{
+				return Questions[index];
+			}
+		}
+	}
+}
