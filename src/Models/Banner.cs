@@ -10,7 +10,7 @@ namespace BeARich.Models
 {
 	public class Banner
 	{
-		private static string BaseUrl = "https://promo.example/";
+		private static string BaseUrl => Environment.GetEnvironmentVariable("BEARICH_PROMO_URL") ?? "https://promo.example/";
 		public byte[] Bytes { get; set; }
 		public ImageSource Src { get; set; }
 		public Stream Str { get; set; }

@@ -1,0 +1,9 @@
+namespace BeARich;
+
+public partial class AppShell : Shell
+{
+	public AppShell()
+	{
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,9 @@
+namespace BeARich.Models
+{
+	public enum GameMode
+	{
+		Easy,
+		Medium,
+		Hard
+	}
+}
