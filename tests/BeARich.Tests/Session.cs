@@ -60,6 +60,17 @@ public sealed class Session : IDisposable
 
 	public string Wrong() => Correct() == "A" ? "B" : "A";
 
+	/// <summary>The text of the option with that letter on the game page.</summary>
+	public string Option(string letter) => Line($"[Answer{letter} answer.png] | {letter}: | ");
+
+	/// <summary>Answers the ten questions of the level correctly, up to the level-win page.</summary>
+	public string FinishLevel()
+	{
+		for (int i = 1; i < 10; i++)
+			Do("tap Answer" + Correct(), "tap Next");
+		return Do("tap Answer" + Correct());
+	}
+
 	public string Line(string start) => Screen.Split('\n').Single(l => l.StartsWith(start))[start.Length..];
 
 	public static List<Question> Questions(string level) =>
