@@ -155,9 +155,8 @@ namespace BeARich.Models
 			int counter = 0;
 			for(int i = 0; i < 4; i++)
 			{
-				// When two shares tie for the largest, both are skipped, so one slot stays 0 and
-				// the four no longer sum to 100.
-				if (difference[i] != maxDiff)
+				// Only the first largest share is skipped, so a tie keeps the other one.
+				if (i != Array.IndexOf(difference, maxDiff))
 				{
 					otherDifference[counter] = difference[i];
 					counter++;

@@ -51,9 +51,9 @@ namespace BeARich.Models
 			Random rnd = new Random();
 			var index = rnd.Next(0, Questions.Count);
 			
-			// Draws again until the question isn't already answered; this never ends if every
-			// question has been used.
-			if (answered != null && answered.Count > 0) 
+			// Draws again until the question isn't already answered; once every question has been
+			// used, any one is drawn.
+			if (answered != null && answered.Count > 0 && Questions.Any(q => answered.IndexOf(q) < 0)) 
 			{ 
 				Question res;
 				do

@@ -81,12 +81,8 @@ namespace BeARich.ViewModels
                         break;
                 }
 
-				// A correct answer saves the score only on the tenth question; a wrong answer
-				// saves it at once.
-				if (IsLastQuestion)
-				{
-					SaveGameScore();
-				}
+				// A correct answer doesn't save the score: on the tenth question Win saves it with
+				// the bonus. A wrong answer saves it at once.
 			}
 			else
 			{

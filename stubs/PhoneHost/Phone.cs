@@ -126,7 +126,7 @@ public class Phone
 
 	void Tap(string name)
 	{
-		var element = Visible(CurrentPage, true).FirstOrDefault(e => e.StyleId == name || e is Label l && l.Text == name
+		var element = Visible(CurrentPage, true).FirstOrDefault(e => e.StyleId == name || e is Label l && l.Text == name && l.GestureRecognizers.Count > 0
 				|| e is ImageButton { StyleId: null } b && (b.Source as FileImageSource)?.File == name);
 		if (element is ImageButton button)
 		{

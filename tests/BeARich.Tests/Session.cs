@@ -1,4 +1,5 @@
 using BeARich.Models;
+using BeARich.ViewModels;
 using Newtonsoft.Json;
 using PhoneHost;
 using Xunit;
@@ -29,6 +30,8 @@ public sealed class Session : IDisposable
 	public void Restart(string promoUrl = NoPromo)
 	{
 		Environment.SetEnvironmentVariable("BEARICH_PROMO_URL", promoUrl);
+		// On a phone each start is a new process, so the static state between pages starts clear.
+		ResultVM.IsLevelWin = NavVM.IsTryAgain = NavVM.IsLevelFinished = false;
 		Phone = Phone.Start(Folder);
 		Screen = Phone.Screen();
 	}
