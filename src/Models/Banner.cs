@@ -68,8 +68,12 @@ namespace BeARich.Models
 						Finished?.Invoke(null, EventArgs.Empty);						
 					}
 				}
+				else
+				{
+					Finished?.Invoke(null, EventArgs.Empty);
+					return false;
+				}
 
-				// Returns true even when the image request fails, as long as the JSON step worked.
 				return true;
 			}
 			catch (Exception)
