@@ -48,7 +48,8 @@ public class Phone
 		return phone;
 	}
 
-	static void Install(Type type, string setter, object implementation) =>
+	/// <summary>Installs an Essentials implementation through its internal setter, as Essentials has no public one.</summary>
+	public static void Install(Type type, string setter, object implementation) =>
 		type.GetMethod(setter, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, [implementation]);
 
 	/// <summary>Runs one command (tap X, back, sleep, resume) until the app is idle again.</summary>

@@ -1,8 +1,8 @@
-using System.Reflection;
 using System.Text;
 using BeARich.Models;
 using BeARich.ViewModels;
 using Microsoft.Maui.Storage;
+using PhoneHost;
 using Xunit;
 
 namespace BeARich.Tests;
@@ -75,7 +75,7 @@ public class QuestionsBaseTests
 
 	static QuestionsBase Load(string json)
 	{
-		typeof(FileSystem).GetMethod("SetCurrent", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, [new OneFile(json)]);
+		Phone.Install(typeof(FileSystem), "SetCurrent", new OneFile(json));
 		return new QuestionsBase(GameMode.Easy);
 	}
 
