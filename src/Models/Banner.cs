@@ -62,9 +62,9 @@ namespace BeARich.Models
 					if (Bytes != null)
 					{
 						Str = new MemoryStream(Bytes);
-						// The factory returns the same stream each time, so the image can be read
-						// once from position zero.
-						Src = ImageSource.FromStream(() => Str);
+						// The factory returns a new stream over the bytes each time, so the image can
+						// be read again.
+						Src = ImageSource.FromStream(() => new MemoryStream(Bytes));
 						Finished?.Invoke(null, EventArgs.Empty);						
 					}
 				}

@@ -12,8 +12,7 @@ namespace BeARich.Models
 	{
 		public List<Question> Questions { get; set; }
 		/// <summary>
-		/// LoadQuestions is async void and isn't awaited, so Questions may still be empty when the
-		/// constructor returns.
+		/// LoadQuestions waits for the file, so Questions is filled when the constructor returns.
 		/// </summary>
 		public QuestionsBase(GameMode mode) 
 		{ 
@@ -21,7 +20,7 @@ namespace BeARich.Models
 			LoadQuestions(mode); 
 		}
 
-		private async void LoadQuestions(GameMode mode)
+		private void LoadQuestions(GameMode mode)
 		{
 			string a = "easy.txt";
 
@@ -38,7 +37,7 @@ namespace BeARich.Models
 					break;
 			}
 
-			using var str = await FileSystem.OpenAppPackageFileAsync(a);
+			using var str = Task.Run(() => FileSystem.OpenAppPackageFileAsync(a)).GetAwaiter().GetResult();
 
 			using var reader = new StreamReader(str);
 			var lst = JsonConvert.DeserializeObject<List<Question>>(reader.ReadToEnd());

@@ -11,6 +11,7 @@ public partial class Main : ContentPage
 {
     MainVM VM;
     IAudioPlayer TapAudioPlayer;
+    Question FiftyQuestion;
     public Main()
     {
         InitializeComponent();
@@ -40,9 +41,10 @@ public partial class Main : ContentPage
     {
         base.OnAppearing();
         var audioManager = AudioManager.Current;
-		// A new player is created from the packaged click.mp3 on every appearance; PlayTapSound
-		// depends on TapAudioPlayer having been assigned here first.
+		// A new player is created from the packaged click.mp3 on every appearance, and the previous
+		// one is disposed; PlayTapSound plays nothing until TapAudioPlayer is assigned here.
 		var filestream = await FileSystem.OpenAppPackageFileAsync("click.mp3");
+		TapAudioPlayer?.Dispose();
 		TapAudioPlayer = audioManager.CreatePlayer(filestream);
         // Set only after the last question was answered correctly, so a finished level starts over
         // with a new view model on the next appearance and is not continued.
@@ -90,10 +92,15 @@ public partial class Main : ContentPage
             LabelD.FontSize = 18;
             OptionD.FontSize = 18;
         }
-        OptionA.Text = VM.CurrentQuestion.OptionA;
-        OptionB.Text = VM.CurrentQuestion.OptionB;
-        OptionC.Text = VM.CurrentQuestion.OptionC;
-        OptionD.Text = VM.CurrentQuestion.OptionD;
+        // The options of the question that fifty-fifty was used on are still on the page, blanked.
+        if (VM.CurrentQuestion != FiftyQuestion)
+        {
+            FiftyQuestion = null;
+            OptionA.Text = VM.CurrentQuestion.OptionA;
+            OptionB.Text = VM.CurrentQuestion.OptionB;
+            OptionC.Text = VM.CurrentQuestion.OptionC;
+            OptionD.Text = VM.CurrentQuestion.OptionD;
+        }
         // Both help buttons follow the VM flags, so a used help stays disabled across navigation.
         Fifty.IsEnabled = !VM.IsFiftyUsed;
         Help.IsEnabled = !VM.IsCommHelpUsed;
@@ -261,6 +268,7 @@ public partial class Main : ContentPage
     {
         Fifty.IsEnabled = false;
         VM.IsFiftyUsed = true;
+        FiftyQuestion = VM.CurrentQuestion;
         // HideFifty returns two indexes, where 0 to 3 stand for A to D; each matching option is
         // blanked. If an index is outside 0 to 3, that option stays visible.
         var FiftyOptions = VM.CurrentQuestion.HideFifty();
@@ -458,6 +466,6 @@ public partial class Main : ContentPage
     {
 		// Sounds are on unless the "Sounds" preference has been set to false.
 		bool sounds = Preferences.Default.Get("Sounds", true);
-		if (sounds) TapAudioPlayer.Play();
+		if (sounds) TapAudioPlayer?.Play();
 	}
 }

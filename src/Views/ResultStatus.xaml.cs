@@ -30,6 +30,7 @@ public partial class ResultStatus : ContentPage
 	protected async override void OnAppearing()
 	{
 		base.OnAppearing();
+		AudioPlayer?.Dispose();
 
 		// The level-win case is checked first because IsWin may also be true then; the flag is
 		// cleared so the next visit shows a per-question result.
@@ -40,7 +41,7 @@ public partial class ResultStatus : ContentPage
 			Next.Source = ImageSource.FromFile("cont.png");
 			ResultVM.IsLevelWin = false;
 			// Each visit creates a new player for the chosen clip, replacing the one from the
-			// previous visit.
+			// previous visit, which was disposed above.
 			AudioPlayer = AudioManager.Current.CreatePlayer(await FileSystem.OpenAppPackageFileAsync("epicwin.mp3"));
 		}
 		else

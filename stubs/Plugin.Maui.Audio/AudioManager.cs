@@ -5,7 +5,7 @@ using System.IO;
 
 namespace Plugin.Maui.Audio;
 
-public interface IAudioPlayer
+public interface IAudioPlayer : IDisposable
 {
 	void Play();
 	void Stop();
@@ -33,5 +33,8 @@ public class AudioManager
 				Console.WriteLine($"(sound: {bytes} bytes stops)");
 			playing = false;
 		}
+
+		// Only the sound device would have something to release.
+		public void Dispose() => playing = false;
 	}
 }

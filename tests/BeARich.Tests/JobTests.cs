@@ -91,7 +91,10 @@ public class JobTests
 		session.Do("tap Fifty");
 		Assert.Equal(2, "ABCD".Count(letter => session.Option(letter.ToString()) == ""));
 		Assert.NotEqual("", session.Option(correct));
+		session.Do("tap Help", "tap Continue");
+		Assert.Equal(2, "ABCD".Count(letter => session.Option(letter.ToString()) == ""));
 		Assert.Contains("[Fifty fifty.png] (disabled)", session.Do("tap Answer" + correct, "tap Next"));
+		Assert.DoesNotContain("ABCD", letter => session.Option(letter.ToString()) == "");
 	}
 
 	[Fact]

@@ -65,11 +65,15 @@ public class QuestionsBaseTests
 		 {"question": "Long?", "options": ["a", "b", "12345678901234567890123", "d"], "correct_answer": "a"}]
 		""";
 
-	class OneFile(string json) : IFileSystem
+	class OneFile(string json, int delay = 0) : IFileSystem
 	{
 		public string CacheDirectory => "";
 		public string AppDataDirectory => "";
-		public Task<Stream> OpenAppPackageFileAsync(string filename) => Task.FromResult<Stream>(new MemoryStream(Encoding.UTF8.GetBytes(json)));
+		public async Task<Stream> OpenAppPackageFileAsync(string filename)
+		{
+			await Task.Delay(delay);
+			return new MemoryStream(Encoding.UTF8.GetBytes(json));
+		}
 		public Task<bool> AppPackageFileExistsAsync(string filename) => Task.FromResult(true);
 	}
 
@@ -91,6 +95,13 @@ public class QuestionsBaseTests
 	public void QuestionsWithAnOptionOf23CharactersOrMoreAreDropped()
 	{
 		Assert.Equal(["One?", "Two?"], Load(Three).Questions.Select(q => q.question));
+	}
+
+	[Fact]
+	public void AGameGetsItsFirstQuestionWhenTheFileOpensLater()
+	{
+		Phone.Install(typeof(FileSystem), "SetCurrent", new OneFile(Three, delay: 100));
+		Assert.Contains(new MainVM(GameMode.Easy).CurrentQuestion.question, new[] { "One?", "Two?" });
 	}
 
 	[Fact]
