@@ -149,7 +149,7 @@ namespace BeARich.Models
 				difference[i] = numbers[i + 1] - numbers[i];
 			}
 
-			int[] rightAnswer = new int[4];
+			int[] shares = new int[4];
 			int maxDiff = difference.Max();
 			int[] otherDifference = new int[3];
 			int counter = 0;
@@ -165,40 +165,40 @@ namespace BeARich.Models
 
 			if (String.Equals(correct_answer, OptionA))
 			{
-				rightAnswer[0] = maxDiff;
-				rightAnswer[1] = otherDifference[0];
-				rightAnswer[2] = otherDifference[1];
-				rightAnswer[3] = otherDifference[2];
+				shares[0] = maxDiff;
+				shares[1] = otherDifference[0];
+				shares[2] = otherDifference[1];
+				shares[3] = otherDifference[2];
 			}
 			else
 			{
 				if (String.Equals(correct_answer, OptionB))
 				{
-					rightAnswer[0] = otherDifference[0];
-					rightAnswer[1] = maxDiff;
-					rightAnswer[2] = otherDifference[1];
-					rightAnswer[3] = otherDifference[2];
+					shares[0] = otherDifference[0];
+					shares[1] = maxDiff;
+					shares[2] = otherDifference[1];
+					shares[3] = otherDifference[2];
 				}
 				else
 				{
 					if(String.Equals(correct_answer, OptionC))
 					{
-						rightAnswer[0] = otherDifference[0];
-						rightAnswer[1] = otherDifference[1];
-						rightAnswer[2] = maxDiff;
-						rightAnswer[3] = otherDifference[2];
+						shares[0] = otherDifference[0];
+						shares[1] = otherDifference[1];
+						shares[2] = maxDiff;
+						shares[3] = otherDifference[2];
 					}
 					else 
 					{
-						rightAnswer[0] = otherDifference[0];
-						rightAnswer[1] = otherDifference[1];
-						rightAnswer[2] = otherDifference[2];
-						rightAnswer[3] = maxDiff;
+						shares[0] = otherDifference[0];
+						shares[1] = otherDifference[1];
+						shares[2] = otherDifference[2];
+						shares[3] = maxDiff;
 					}
 				}
 			}
 
-			return rightAnswer;
+			return shares;
 		}
 	}
 }

@@ -22,24 +22,24 @@ namespace BeARich.Models
 
 		private void LoadQuestions(GameMode mode)
 		{
-			string a = "easy.txt";
+			string fileName = "easy.txt";
 
 			switch (mode)
 			{
 				case GameMode.Easy:
-					a = "easy.txt";
+					fileName = "easy.txt";
 					break;
 				case GameMode.Medium:
-					a = "medium.txt";
+					fileName = "medium.txt";
 					break;
 				case GameMode.Hard:
-					a = "hard.txt";
+					fileName = "hard.txt";
 					break;
 			}
 
-			using var str = Task.Run(() => FileSystem.OpenAppPackageFileAsync(a)).GetAwaiter().GetResult();
+			using var stream = Task.Run(() => FileSystem.OpenAppPackageFileAsync(fileName)).GetAwaiter().GetResult();
 
-			using var reader = new StreamReader(str);
+			using var reader = new StreamReader(stream);
 			var lst = JsonConvert.DeserializeObject<List<Question>>(reader.ReadToEnd());
 			// Questions with any option of 23 or more characters are dropped.
 			Questions = lst.Where(q => q.OptionA.Length < 23 && q.OptionB.Length < 23 && q.OptionC.Length < 23 && q.OptionD.Length < 23).ToList();
