@@ -40,12 +40,11 @@ public partial class Main : ContentPage
     protected async override void OnAppearing()
     {
         base.OnAppearing();
-        var audioManager = AudioManager.Current;
 		// A new player is created from the packaged click.mp3 on every appearance, and the previous
 		// one is disposed; PlayTapSound plays nothing until TapAudioPlayer is assigned here.
 		var filestream = await FileSystem.OpenAppPackageFileAsync("click.mp3");
 		TapAudioPlayer?.Dispose();
-		TapAudioPlayer = audioManager.CreatePlayer(filestream);
+		TapAudioPlayer = AudioManager.Current.CreatePlayer(filestream);
         // Set only after the last question was answered correctly, so a finished level starts over
         // with a new view model on the next appearance and is not continued.
         if (NavVM.IsLevelFinished)
@@ -465,7 +464,6 @@ public partial class Main : ContentPage
     private void PlayTapSound()
     {
 		// Sounds are on unless the "Sounds" preference has been set to false.
-		bool sounds = Preferences.Default.Get("Sounds", true);
-		if (sounds) TapAudioPlayer?.Play();
+		if (Preferences.Default.Get("Sounds", true)) TapAudioPlayer?.Play();
 	}
 }
